@@ -36,7 +36,8 @@ namespace System.Management
         public ManagementObjectCollection GetInstances()
         {
             var instances = new ManagementObjectCollection();
-            for (int line = 0; line < File.ReadAllLines(scope.Adapters).Length; line++)
+            int count = File.ReadAllLines(scope.Adapters).Length;
+            for (int line = 0; line < count; line++)
                 instances.Add(new ManagementObject(scope.Adapters, line));
             return instances;
         }
