@@ -61,8 +61,8 @@ namespace  netcfg
 
 						if(dhcp_flg != 0){
 							// Execute the method and obtain the return values.
-							object[] check_flg1 = { ip,subnet };
-							object  result1 = obj.InvokeMethod("EnableStatic",check_flg1);
+							object[] staticParams = { ip,subnet };
+							object  result1 = obj.InvokeMethod("EnableStatic",staticParams);
 							rc1 =(uint)result1; 
 							switch ((uint)result1)
 							{
@@ -77,8 +77,8 @@ namespace  netcfg
 									break;
 							}
 
-							object[] check_flg2 = { gateway };
-							object  result2 = obj.InvokeMethod("SetGateways",check_flg2);
+							object[] gatewayParams = { gateway };
+							object  result2 = obj.InvokeMethod("SetGateways",gatewayParams);
 							rc2 =(uint)result2; 
 							switch ((uint)result2)
 							{
@@ -104,8 +104,8 @@ namespace  netcfg
 
 
 						}else{
-							 object[] check_flg3 = {0};
-							 object result3 = obj.InvokeMethod("EnableDHCP",check_flg3);
+							 object[] dhcpParams = {0};
+							 object result3 = obj.InvokeMethod("EnableDHCP",dhcpParams);
 							 rc1 =(uint)result3; 
 							 switch ((uint)result3)
 							 {
