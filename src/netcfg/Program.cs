@@ -64,7 +64,7 @@ namespace  netcfg
 							object[] staticParams = { ip,subnet };
 							object  result1 = obj.InvokeMethod("EnableStatic",staticParams);
 							rc1 =(uint)result1; 
-							switch ((uint)result1)
+							switch (rc1)
 							{
 								case 0 :
 									Console.WriteLine( "IPAddressを変更しました。再起動の必要はありません。" );
@@ -80,7 +80,7 @@ namespace  netcfg
 							object[] gatewayParams = { gateway };
 							object  result2 = obj.InvokeMethod("SetGateways",gatewayParams);
 							rc2 =(uint)result2; 
-							switch ((uint)result2)
+							switch (rc2)
 							{
 								case 0 :
 									Console.WriteLine( "default gateway変更しました。再起動の必要はありません。" );
@@ -107,7 +107,7 @@ namespace  netcfg
 							 object[] dhcpParams = {0};
 							 object result3 = obj.InvokeMethod("EnableDHCP",dhcpParams);
 							 rc1 =(uint)result3; 
-							 switch ((uint)result3)
+							 switch (rc1)
 							 {
 								 case 0 :
 									 ExitProcess(0); Console.WriteLine( "0" );
